@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Net.Mime;
 using System.Runtime.Serialization;
 using System.ServiceModel;
-using Dorlevel.Framework.Utils.Extensions;
 using Dorlevel.Framework.NtfService.Contracts.DTO;
 
 namespace Dorlevel.Framework.NtfService.Contracts
