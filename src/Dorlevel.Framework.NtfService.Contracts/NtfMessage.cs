@@ -15,8 +15,8 @@ namespace Dorlevel.Framework.NtfService.Contracts
         [DataMember] public String ReceiverID = string.Empty;
         public String Message
         {
-            get => Encrypted ? (System.Convert.FromBase64String(fMessage).FromByteArrayToString()) : fMessage;
-            set => fMessage = Encrypted ? System.Convert.ToBase64String(value.ToByteArray()) : value;
+            get => Encrypted ? Convert.FromBase64String(fMessage).FromByteArrayToString() : fMessage;
+            set => fMessage = Encrypted ? Convert.ToBase64String(value.ToByteArray()) : value;
         }
     }
 }
